@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace TallerRaldevoApp.Renderers
+{
+    /// <summary>
+    /// Marker subclass so platform renderers can restyle it without affecting every Picker.
+    /// </summary>
+    public class BorderlessPicker : Picker
+    {
+    }
+}
