@@ -16,6 +16,16 @@ namespace TallerRaldevoApp.RestServices
         public static string Valor { get; set; }
     }
 
+    /// <summary>
+    /// Dirección base del servicio web: la variable de entorno TALLER_API_URL, si no la del taller.
+    /// Login y datos usan la misma, pues el token del login se envía en las llamadas de datos.
+    /// </summary>
+    public static class DireccionApi
+    {
+        public static string Valor => Environment.GetEnvironmentVariable("TALLER_API_URL")
+            ?? "https://api.workshop.example/WebApiRegistroTaller/api/RegistroTaller";
+    }
+
     public class RegistroTallerRaldevoApiService : IRegistroTallerRaldevoApi
     {
 
@@ -27,9 +37,9 @@ namespace TallerRaldevoApp.RestServices
             {
                 // The authorization header value is fetched lazily per call, so a null value
                 // before login simply yields no usable bearer token.
-                dataService = RestService.For<IRegistroTallerRaldevoApi>("https://api.workshop.example/WebApiRegistroTaller/api/RegistroTaller", new RefitSettings()
+                dataService = RestService.For<IRegistroTallerRaldevoApi>(DireccionApi.Valor, new RefitSettings()
                 {
-                    AuthorizationHeaderValueGetter = () => Task.FromResult(BearerToken.Valor),
+                    AuthorizationHeaderValueGetter = (_, _) => new ValueTask<string>(BearerToken.Valor),
                 });
             }
             catch (Exception ex)

@@ -60,7 +60,7 @@ namespace TallerRaldevoApp.ViewModels
             Version = VersionTracking.CurrentVersion;
             // The client is built with Refit here, not shared with HomeViewModel, which uses its
             // own service class.
-            dataService = RestService.For<IRegistroTallerRaldevoApi>("https://api.example/WebApiRegistroTaller/api/RegistroTaller");
+            dataService = RestService.For<IRegistroTallerRaldevoApi>(DireccionApi.Valor);
             try
             {
                 IsBusy = true;

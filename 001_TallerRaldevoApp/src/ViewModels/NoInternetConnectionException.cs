@@ -1,0 +1,11 @@
+using System;
+
+namespace TallerRaldevoApp.ViewModels
+{
+    /// <summary>
+    /// Se lanza cuando el teléfono no tiene conexión a internet.
+    /// </summary>
+    public class NoInternetConnectionException : Exception
+    {
+    }
+}
