@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Text.RegularExpressions;
-using TallerRaldevoApp.Response;
 using TallerRaldevoApp.RestServices;
 using TallerRaldevoApp.Static;
 using TallerRaldevoApp.Styles;
@@ -12,14 +11,21 @@ namespace TallerRaldevoApp.Tests
 {
     public class TrabajosTests : Telefono
     {
-        /// <summary>Starts the app and signs in through Login as a user would, waiting for Home's lists.</summary>
-        Home EntrarEnHome()
+        /// <summary>Starts the app, types the email and this password into Login and taps ACCEDER.</summary>
+        static Page Entrar(string password)
         {
             Iniciar();
-            var login = (Login)Actual;
+            var login = Actual;
             Vista<Entry>(login, "InputNombreUsuario").Text = Email;
-            Vista<Entry>(login, "pass").Text = Password;
+            Vista<Entry>(login, "pass").Text = password;
             Pulsar(Vista<Button>(login, "loginBtn"));
+            return login;
+        }
+
+        /// <summary>Signs in through Login as a user would, waiting for Home's lists.</summary>
+        Home EntrarEnHome()
+        {
+            Entrar(Password);
             Hasta(() => Actual is Home home && home.ViewModel.Plate.Count > 0);
             return (Home)Actual;
         }
@@ -53,7 +59,7 @@ namespace TallerRaldevoApp.Tests
         [Fact]
         public void SignIn_RightCredentialsOpenHomeAndStoreThem()
         {
-            var home = EntrarEnHome();
+            EntrarEnHome();
 
             Assert.Equal(1, Session.id);
             Assert.Equal("Taller Norte", Session.nombreTaller);
@@ -64,11 +70,7 @@ namespace TallerRaldevoApp.Tests
         [Fact]
         public void SignIn_WrongPasswordToastsAndStaysOnLogin()
         {
-            Iniciar();
-            var login = Actual;
-            Vista<Entry>(login, "InputNombreUsuario").Text = Email;
-            Vista<Entry>(login, "pass").Text = "mala";
-            Pulsar(Vista<Button>(login, "loginBtn"));
+            var login = Entrar("mala");
 
             Hasta(() => Pantalla.Contains("Usuario o contraseña incorrectos"));
             Assert.Same(login, Actual);
@@ -78,12 +80,8 @@ namespace TallerRaldevoApp.Tests
         [Fact]
         public void SignIn_WithoutNetworkAlertsAndStaysOnLogin()
         {
-            Iniciar();
-            var login = Actual;
             Xamarin.Essentials.Connectivity.NetworkAccess = Xamarin.Essentials.NetworkAccess.None;
-            Vista<Entry>(login, "InputNombreUsuario").Text = Email;
-            Vista<Entry>(login, "pass").Text = Password;
-            Pulsar(Vista<Button>(login, "loginBtn"));
+            var login = Entrar(Password);
 
             Hasta(() => Alertas.Contains("¡Cuidado!: ¡No tienes conexión a internet!"));
             Esperar();
@@ -116,7 +114,7 @@ namespace TallerRaldevoApp.Tests
             Iniciar();
             var login = Actual;
             var pass = Vista<Entry>(login, "pass");
-            var eye = (ImageButton)((Grid)Vista<Grid>(login, "myGrid")).Children[1];
+            var eye = (ImageButton)Vista<Grid>(login, "myGrid").Children[1];
             Assert.True(pass.IsPassword);
 
             Pulsar(eye);
