@@ -154,6 +154,9 @@ namespace TallerRaldevoApp.Tests
             }
         }
 
+        /// <summary>The web service stops answering.</summary>
+        protected void ApagarServicio() => servicio.Kill(true);
+
         /// <summary>Gives the app time to do what it would do, for checks that nothing happened.</summary>
         protected static void Esperar() => Thread.Sleep(1000);
 

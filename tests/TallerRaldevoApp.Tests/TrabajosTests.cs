@@ -22,11 +22,11 @@ namespace TallerRaldevoApp.Tests
             return login;
         }
 
-        /// <summary>Signs in through Login as a user would, waiting for Home's lists.</summary>
+        /// <summary>Signs in through Login as a user would, waiting for Home's plates and buttons.</summary>
         Home EntrarEnHome()
         {
             Entrar(Password);
-            Hasta(() => Actual is Home home && home.ViewModel.Plate.Count > 0);
+            Hasta(() => Actual is Home home && home.ViewModel.Plate.Count > 0 && (home.ViewModel.CanPlay || home.ViewModel.Started));
             return (Home)Actual;
         }
 
@@ -37,6 +37,22 @@ namespace TallerRaldevoApp.Tests
             home.ViewModel.Comments = "comentario " + boton;
             Pulsar(Vista<ImageButton>(home, boton));
             Hasta(() => home.ViewModel.Actions.Count == acciones);
+        }
+
+        /// <summary>Taps the button while the service refuses the session's token: the user is told and keeps the comment.</summary>
+        void AccionRechazada(Home home, string boton, params bool[] respuestas)
+        {
+            var token = BearerToken.Valor;
+            var acciones = home.ViewModel.Actions.Count;
+            BearerToken.Valor = "caducado";
+            Responder(respuestas);
+            home.ViewModel.Comments = "sin registrar";
+            Pulsar(Vista<ImageButton>(home, boton));
+            Hasta(() => Alertas.Contains("Error: No se ha podido registrar la acción"));
+            Alertas.Clear();
+            BearerToken.Valor = token;
+            Assert.Equal("sin registrar", home.ViewModel.Comments);
+            Assert.Equal(acciones, home.ViewModel.Actions.Count);
         }
 
         [Theory]
@@ -78,13 +94,19 @@ namespace TallerRaldevoApp.Tests
         }
 
         [Fact]
-        public void SignIn_WithoutNetworkAlertsAndStaysOnLogin()
+        public void SignIn_WithoutNetworkOrServiceAlertsAndStaysOnLogin()
         {
             Xamarin.Essentials.Connectivity.NetworkAccess = Xamarin.Essentials.NetworkAccess.None;
             var login = Entrar(Password);
 
             Hasta(() => Alertas.Contains("¡Cuidado!: ¡No tienes conexión a internet!"));
             Esperar();
+            Assert.Same(login, Actual);
+
+            Xamarin.Essentials.Connectivity.NetworkAccess = Xamarin.Essentials.NetworkAccess.Internet;
+            ApagarServicio();
+            Pulsar(Vista<Button>(login, "loginBtn"));
+            Hasta(() => Alertas.Contains("Error: No se ha podido iniciar sesión"));
             Assert.Same(login, Actual);
         }
 
@@ -166,6 +188,7 @@ namespace TallerRaldevoApp.Tests
             Esperar();
             Assert.Empty(home.ViewModel.Actions);
 
+            AccionRechazada(home, "playBtn", true);
             Accion(home, "playBtn", 1, true);
             var accion = home.ViewModel.Actions[0];
             Assert.Equal((1, "1234ABC", "comentario playBtn"), (accion.tipoAccion, accion.matricula, accion.observaciones));
@@ -180,11 +203,13 @@ namespace TallerRaldevoApp.Tests
             home.ViewModel.SelectedPlate = home.ViewModel.Plate[0];
             Accion(home, "playBtn", 1, true);
 
+            AccionRechazada(home, "pauseBtn", true);
             Accion(home, "pauseBtn", 2, true);
             Assert.Equal(2, home.ViewModel.Actions[0].tipoAccion);
             Assert.True(home.ViewModel.CanResume);
             Assert.False(home.ViewModel.CanPause || home.ViewModel.CanStop);
 
+            AccionRechazada(home, "resumeBtn", true);
             Accion(home, "resumeBtn", 3, true);
             Assert.Equal(3, home.ViewModel.Actions[0].tipoAccion);
             Assert.False(home.ViewModel.CanResume);
@@ -203,6 +228,7 @@ namespace TallerRaldevoApp.Tests
             Assert.True(home.ViewModel.CanPlay);
 
             Accion(home, "playBtn", 3, true);
+            AccionRechazada(home, "stopBtn", true, true);
             Accion(home, "stopBtn", 4, true, true);
             Assert.Equal(5, home.ViewModel.Actions[0].tipoAccion);
             Assert.Contains("Finalizar: ¿Se ha completado la reparación?", Alertas);

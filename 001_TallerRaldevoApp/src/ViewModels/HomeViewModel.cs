@@ -238,6 +238,7 @@ namespace TallerRaldevoApp.ViewModels
             }
             catch (Exception)
             {
+                await Application.Current.MainPage.DisplayAlert("Error", "No se han podido cargar las acciones de hoy", "Aceptar");
             }
         }
 
@@ -310,7 +311,10 @@ namespace TallerRaldevoApp.ViewModels
                     if (_SelectedPlate != null)
                     {
                         CheckConnection();
-                        await dataService.AddActions(_SelectedPlate.id, 1, Comments);
+                        if (!(await dataService.AddActions(_SelectedPlate.id, 1, Comments)).Result)
+                        {
+                            throw new InvalidOperationException("El servicio no ha registrado la acción");
+                        }
 
                         // Button state is set here and then set again by TodayActions from the
                         // server's newest action, which has the final say.
@@ -337,6 +341,7 @@ namespace TallerRaldevoApp.ViewModels
             }
             catch (Exception)
             {
+                await Application.Current.MainPage.DisplayAlert("Error", "No se ha podido registrar la acción", "Aceptar");
             }
         }
 
@@ -352,12 +357,18 @@ namespace TallerRaldevoApp.ViewModels
                     // if no action was ever loaded.
                     if(_SelectedPlate!= null)
                     {
-                        await dataService.AddActions(_SelectedPlate.id, 2, Comments);
+                        if (!(await dataService.AddActions(_SelectedPlate.id, 2, Comments)).Result)
+                        {
+                            throw new InvalidOperationException("El servicio no ha registrado la acción");
+                        }
                         Comments = "";
                     }
                     else
                     {
-                        await dataService.AddActions(_LastActionId, 2, Comments);
+                        if (!(await dataService.AddActions(_LastActionId, 2, Comments)).Result)
+                        {
+                            throw new InvalidOperationException("El servicio no ha registrado la acción");
+                        }
                         Comments = "";
                     }
                     // ResumeImg is set but CanResume is not; it is switched on only by
@@ -377,6 +388,7 @@ namespace TallerRaldevoApp.ViewModels
             }
             catch (Exception)
             {
+                await Application.Current.MainPage.DisplayAlert("Error", "No se ha podido registrar la acción", "Aceptar");
             }
         }
 
@@ -390,12 +402,18 @@ namespace TallerRaldevoApp.ViewModels
 
                     if (_SelectedPlate != null)
                     {
-                        await dataService.AddActions(_SelectedPlate.id, 3, Comments);
+                        if (!(await dataService.AddActions(_SelectedPlate.id, 3, Comments)).Result)
+                        {
+                            throw new InvalidOperationException("El servicio no ha registrado la acción");
+                        }
                         Comments = "";
                     }
                     else
                     {
-                        await dataService.AddActions(_LastActionId, 3, Comments);
+                        if (!(await dataService.AddActions(_LastActionId, 3, Comments)).Result)
+                        {
+                            throw new InvalidOperationException("El servicio no ha registrado la acción");
+                        }
                         Comments = "";
                     }
 
@@ -415,6 +433,7 @@ namespace TallerRaldevoApp.ViewModels
             }
             catch (Exception)
             {
+                await Application.Current.MainPage.DisplayAlert("Error", "No se ha podido registrar la acción", "Aceptar");
             }
         }
 
@@ -435,12 +454,18 @@ namespace TallerRaldevoApp.ViewModels
                     {
                         if (_SelectedPlate != null)
                         {
-                            await dataService.AddActions(_SelectedPlate.id, 4, Comments);
+                            if (!(await dataService.AddActions(_SelectedPlate.id, 4, Comments)).Result)
+                            {
+                                throw new InvalidOperationException("El servicio no ha registrado la acción");
+                            }
                             Comments = "";
                         }
                         else
                         {
-                            await dataService.AddActions(_LastActionId, 4, Comments);
+                            if (!(await dataService.AddActions(_LastActionId, 4, Comments)).Result)
+                            {
+                                throw new InvalidOperationException("El servicio no ha registrado la acción");
+                            }
                             Comments = "";
                         }
                     }
@@ -448,12 +473,18 @@ namespace TallerRaldevoApp.ViewModels
                     {
                         if (_SelectedPlate != null)
                         {
-                            await dataService.AddActions(_SelectedPlate.id, 5, Comments);
+                            if (!(await dataService.AddActions(_SelectedPlate.id, 5, Comments)).Result)
+                            {
+                                throw new InvalidOperationException("El servicio no ha registrado la acción");
+                            }
                             Comments = "";
                         }
                         else
                         {
-                            await dataService.AddActions(_LastActionId, 5, Comments);
+                            if (!(await dataService.AddActions(_LastActionId, 5, Comments)).Result)
+                            {
+                                throw new InvalidOperationException("El servicio no ha registrado la acción");
+                            }
                             Comments = "";
                         }
                     }
@@ -478,6 +509,7 @@ namespace TallerRaldevoApp.ViewModels
             }
             catch (Exception)
             {
+                await Application.Current.MainPage.DisplayAlert("Error", "No se ha podido registrar la acción", "Aceptar");
             }
         }
 

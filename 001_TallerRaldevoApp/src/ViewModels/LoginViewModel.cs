@@ -147,6 +147,7 @@ namespace TallerRaldevoApp.ViewModels
                 catch (Exception ex)
                 {
                     IsBusy = false;
+                    await Application.Current.MainPage.DisplayAlert("Error", "No se ha podido iniciar sesión", "Aceptar");
                 }
             }
             finally
