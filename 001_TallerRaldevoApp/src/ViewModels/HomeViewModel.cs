@@ -311,10 +311,7 @@ namespace TallerRaldevoApp.ViewModels
                     if (_SelectedPlate != null)
                     {
                         CheckConnection();
-                        if (!(await dataService.AddActions(_SelectedPlate.id, 1, Comments)).Result)
-                        {
-                            throw new InvalidOperationException("El servicio no ha registrado la acción");
-                        }
+                        await RegistrarAccion(_SelectedPlate.id, 1, Comments);
 
                         // Button state is set here and then set again by TodayActions from the
                         // server's newest action, which has the final say.
@@ -357,18 +354,12 @@ namespace TallerRaldevoApp.ViewModels
                     // if no action was ever loaded.
                     if(_SelectedPlate!= null)
                     {
-                        if (!(await dataService.AddActions(_SelectedPlate.id, 2, Comments)).Result)
-                        {
-                            throw new InvalidOperationException("El servicio no ha registrado la acción");
-                        }
+                        await RegistrarAccion(_SelectedPlate.id, 2, Comments);
                         Comments = "";
                     }
                     else
                     {
-                        if (!(await dataService.AddActions(_LastActionId, 2, Comments)).Result)
-                        {
-                            throw new InvalidOperationException("El servicio no ha registrado la acción");
-                        }
+                        await RegistrarAccion(_LastActionId, 2, Comments);
                         Comments = "";
                     }
                     // ResumeImg is set but CanResume is not; it is switched on only by
@@ -402,18 +393,12 @@ namespace TallerRaldevoApp.ViewModels
 
                     if (_SelectedPlate != null)
                     {
-                        if (!(await dataService.AddActions(_SelectedPlate.id, 3, Comments)).Result)
-                        {
-                            throw new InvalidOperationException("El servicio no ha registrado la acción");
-                        }
+                        await RegistrarAccion(_SelectedPlate.id, 3, Comments);
                         Comments = "";
                     }
                     else
                     {
-                        if (!(await dataService.AddActions(_LastActionId, 3, Comments)).Result)
-                        {
-                            throw new InvalidOperationException("El servicio no ha registrado la acción");
-                        }
+                        await RegistrarAccion(_LastActionId, 3, Comments);
                         Comments = "";
                     }
 
@@ -454,18 +439,12 @@ namespace TallerRaldevoApp.ViewModels
                     {
                         if (_SelectedPlate != null)
                         {
-                            if (!(await dataService.AddActions(_SelectedPlate.id, 4, Comments)).Result)
-                            {
-                                throw new InvalidOperationException("El servicio no ha registrado la acción");
-                            }
+                            await RegistrarAccion(_SelectedPlate.id, 4, Comments);
                             Comments = "";
                         }
                         else
                         {
-                            if (!(await dataService.AddActions(_LastActionId, 4, Comments)).Result)
-                            {
-                                throw new InvalidOperationException("El servicio no ha registrado la acción");
-                            }
+                            await RegistrarAccion(_LastActionId, 4, Comments);
                             Comments = "";
                         }
                     }
@@ -473,18 +452,12 @@ namespace TallerRaldevoApp.ViewModels
                     {
                         if (_SelectedPlate != null)
                         {
-                            if (!(await dataService.AddActions(_SelectedPlate.id, 5, Comments)).Result)
-                            {
-                                throw new InvalidOperationException("El servicio no ha registrado la acción");
-                            }
+                            await RegistrarAccion(_SelectedPlate.id, 5, Comments);
                             Comments = "";
                         }
                         else
                         {
-                            if (!(await dataService.AddActions(_LastActionId, 5, Comments)).Result)
-                            {
-                                throw new InvalidOperationException("El servicio no ha registrado la acción");
-                            }
+                            await RegistrarAccion(_LastActionId, 5, Comments);
                             Comments = "";
                         }
                     }
@@ -510,6 +483,18 @@ namespace TallerRaldevoApp.ViewModels
             catch (Exception)
             {
                 await Application.Current.MainPage.DisplayAlert("Error", "No se ha podido registrar la acción", "Aceptar");
+            }
+        }
+
+        /// <summary>
+        /// Sends the action; the service wrapper answers any failure with Result false, so that
+        /// is thrown here and the command's catch tells the user before anything else changes.
+        /// </summary>
+        private async Task RegistrarAccion(int idTrabajo, int idTipoAccion, string observaciones)
+        {
+            if (!(await dataService.AddActions(idTrabajo, idTipoAccion, observaciones)).Result)
+            {
+                throw new InvalidOperationException("El servicio no ha registrado la acción");
             }
         }
 
