@@ -8,7 +8,7 @@ namespace TallerRaldevoApp
     public class DeviceHelper
     {
         //Variables resolucion estandar de telefono pequeño
-        private const int smallWightResolution = 750;
+        private const int smallWidthResolution = 750;
         private const int smallHeightResolution = 1334;
 
         public static bool EsDispositivoPeque()
@@ -21,7 +21,7 @@ namespace TallerRaldevoApp
             var heightScreen = displayInfo.Height;
 
             //Comprobamos la resolución
-            return widthScreen <= smallWightResolution && heightScreen <= smallHeightResolution;
+            return widthScreen <= smallWidthResolution && heightScreen <= smallHeightResolution;
         }
     }
 }
