@@ -129,7 +129,7 @@ namespace TallerRaldevoApp.ViewModels
         /// Work id taken from the newest action; pause, resume and stop send it when no plate has
         /// been picked, as after a restart with work still open.
         /// </summary>
-        private int _LastActionId;
+        private int _LastActionWorkId;
 
         private PlateResponse _SelectedPlate;
 
@@ -184,7 +184,7 @@ namespace TallerRaldevoApp.ViewModels
                 if (Actions.Count > 0 && Actions[0] != null)
                 {
                     _LastAction = Actions.First().tipoAccion;
-                    _LastActionId = Actions.First().idtrabajo;
+                    _LastActionWorkId = Actions.First().idtrabajo;
 
                     // Codes 4 and 5 close the work, so the picker title only shows plate and task
                     // while work is still open; after a stop it keeps whatever title it had.
@@ -359,7 +359,7 @@ namespace TallerRaldevoApp.ViewModels
                     }
                     else
                     {
-                        await RegistrarAccion(_LastActionId, 2, Comments);
+                        await RegistrarAccion(_LastActionWorkId, 2, Comments);
                         Comments = "";
                     }
                     // ResumeImg is set but CanResume is not; it is switched on only by
@@ -398,7 +398,7 @@ namespace TallerRaldevoApp.ViewModels
                     }
                     else
                     {
-                        await RegistrarAccion(_LastActionId, 3, Comments);
+                        await RegistrarAccion(_LastActionWorkId, 3, Comments);
                         Comments = "";
                     }
 
@@ -444,7 +444,7 @@ namespace TallerRaldevoApp.ViewModels
                         }
                         else
                         {
-                            await RegistrarAccion(_LastActionId, 4, Comments);
+                            await RegistrarAccion(_LastActionWorkId, 4, Comments);
                             Comments = "";
                         }
                     }
@@ -457,7 +457,7 @@ namespace TallerRaldevoApp.ViewModels
                         }
                         else
                         {
-                            await RegistrarAccion(_LastActionId, 5, Comments);
+                            await RegistrarAccion(_LastActionWorkId, 5, Comments);
                             Comments = "";
                         }
                     }
