@@ -16,7 +16,6 @@ namespace TallerRaldevoApp.RefitInternalGenerated
     [global::System.AttributeUsage(global::System.AttributeTargets.Class | global::System.AttributeTargets.Constructor | global::System.AttributeTargets.Delegate | global::System.AttributeTargets.Enum | global::System.AttributeTargets.Event | global::System.AttributeTargets.Field | global::System.AttributeTargets.Interface | global::System.AttributeTargets.Method | global::System.AttributeTargets.Property | global::System.AttributeTargets.Struct)]
     sealed class PreserveAttribute : global::System.Attribute
     {
-        // Fields
         public bool AllMembers;
         /// <summary>
         /// AllMembers keeps every member of the type. Conditional keeps a member only when its type
